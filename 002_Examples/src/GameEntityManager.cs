@@ -3,6 +3,6 @@ using UnityEngine;
 /// <summary>
 /// Holds no members of its own.
 /// </summary>
-public class GameEntityManager : Singletion<GameEntityManager> {
+public class GameEntityManager : Singleton<GameEntityManager> {
     
 }

@@ -38,6 +38,7 @@ public class GameLogic : MonoBehaviour {
 	    
 	    // Runs after the prefs are loaded, so stored settings are available to it.
 	    Singleton<SoundManager>.Instance.Init();
+	    Singleton<SoundManager>.Instance.PlaySound(SoundManager.GameBGM);
 	    GameDataManager.Instance.GetGameData();
 	    InitLoad();
     }

@@ -43,7 +43,7 @@ public class GameStateOver : BaseGameState{
         }
         PlatformUtil.Instance().OnShowAdInterstitial("INTER_AD_3");
         UIManager.Instance.GetPage<UIGameRun>().OpenClearing();
-        TimeReckon timeReckon = Singletion<TimeReckonManager>.Instance.CreateTimeReckon(UIManager.Instance.GetPage<UIGameRun>().gameobject);
+        TimeReckon timeReckon = Singleton<TimeReckonManager>.Instance.CreateTimeReckon(UIManager.Instance.GetPage<UIGameRun>().gameobject);
         // The reset runs half a second after the clearing page opens. FinalScore is zeroed only
         // there, so everything before the callback still sees the finished score.
         timeReckon.StartTimerForSecond(0.5f, delegate

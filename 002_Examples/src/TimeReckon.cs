@@ -184,7 +184,7 @@ public class TimeReckon : MonoBehaviour {
         // Removes the ReckonName entry from the manager, then destroys the host object at the end
         // of the frame.
         StopAllCoroutines();
-        Singletion<TimeReckonManager>.Instance.RemoveTimeReckon(ReckonName);
+        Singleton<TimeReckonManager>.Instance.RemoveTimeReckon(ReckonName);
         Destroy(this.gameObject);
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 //计时器管理器
-public class TimeReckonManager :Singletion<TimeReckonManager>
+public class TimeReckonManager :Singleton<TimeReckonManager>
 {
 
     //计时器池

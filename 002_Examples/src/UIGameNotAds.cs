@@ -57,6 +57,7 @@ public class UIGameNotAds : BaseUIPage{
 
     public override void Hide()
     {
+        base.Hide();
         if (GameLogic.isDebug)
         {
             return;

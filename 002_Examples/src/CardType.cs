@@ -1,0 +1,8 @@
+public enum CardType
+{
+    Normal,
+    AllPower,
+    Boom,
+    Repeal,
+    Replace,
+}

@@ -1,0 +1,5 @@
+public enum FromType
+{
+    None,
+    SDK,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface ICollisionCtrl
+{
+    void OnCollisionEnter(Collision collision);
+    void OnCollisionStay(Collision collision);
+    void OnCollisionExit(Collision collision);
+}

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A new world for one test: the game's statics back to their start values, a new data folder, and
+/// the game started as Host/ starts it.
+/// </summary>
+public sealed class World
+{
+    public readonly string DataPath;
+    public GameHost Host;
+
+    public World(bool launch = true, string dataPath = null)
+    {
+        DataPath = dataPath ?? Directory.CreateTempSubdirectory("game").FullName;
+        if (launch)
+        {
+            Launch();
+        }
+    }
+
+    public void Launch()
+    {
+        ResetStatics();
+        Host = new GameHost(DataPath);
+        Host.Wait(1.5f);
+    }
+
+    public static void ResetStatics()
+    {
+        foreach (var type in typeof(GameLogic).Assembly.GetTypes())
+        {
+            if (type.ContainsGenericParameters)
+            {
+                continue;
+            }
+            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+            }
+            type.TypeInitializer?.Invoke(null, null);
+        }
+    }
+
+    public string Do(string command)
+    {
+        return Host.Execute(command);
+    }
+
+    public static T Find<T>(string path) where T : Component
+    {
+        var found = GameHost.Find(path);
+        return found == null ? null : found.GetComponent<T>();
+    }
+}
