@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -13,6 +14,7 @@ using Xunit;
 public sealed class World
 {
     public readonly string DataPath;
+    public readonly List<string> Log = new List<string>();
     public GameHost Host;
 
     public World(bool launch = true, string dataPath = null)
@@ -27,6 +29,7 @@ public sealed class World
     public void Launch()
     {
         ResetStatics();
+        EngineLoop.LogSink = Log.Add;
         Host = new GameHost(DataPath);
         Host.Wait(1.5f);
     }

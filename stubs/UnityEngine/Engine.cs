@@ -55,6 +55,7 @@ namespace UnityEngine
             PlayerPrefs.Drop();
             Resources.ClearCache();
             EventSystems.EventSystem.current = null;
+            EnginePointer.Reset();
         }
 
         public static void RunFrame(float deltaTime)
