@@ -262,12 +262,7 @@ namespace DG.Tweening
             }, endValue, Mathf.LerpUnclamped);
         }
 
-        public static Tweener DOColor(this Image target, Color endValue, float duration)
-        {
-            return Make(target, duration, () => target.color, v => target.color = v, endValue, Color.LerpUnclamped);
-        }
-
-        public static Tweener DOColor(this Text target, Color endValue, float duration)
+        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
         {
             return Make(target, duration, () => target.color, v => target.color = v, endValue, Color.LerpUnclamped);
         }
