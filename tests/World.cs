@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -49,7 +50,15 @@ public sealed class World
                     field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
                 }
             }
-            type.TypeInitializer?.Invoke(null, null);
+            if (type.TypeInitializer != null)
+            {
+                // ConstructorInfo.Invoke does not run a type initializer again; a direct call does.
+                var rerun = new DynamicMethod("Rerun", null, Type.EmptyTypes, type.Module, true);
+                var il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                rerun.Invoke(null, null);
+            }
         }
     }
 

@@ -21,7 +21,7 @@ namespace UnityEngine
         // Where Debug.Log and friends write; Debug.LogError lines start with "Error: ".
         public static Action<string> LogSink = Console.WriteLine;
 
-        // Run every frame after Update (the input stand-in uses this for OnMouseDrag). Kept by Reset.
+        // Run every frame before Update, as Unity sends its OnMouse messages (the input stand-in uses this for OnMouseDrag). Kept by Reset.
         public static readonly List<Action> FrameHooks = new List<Action>();
 
         // Exceptions thrown by callbacks, coroutines and hooks: logged and kept going, as Unity does.
@@ -70,16 +70,16 @@ namespace UnityEngine
                 Time.Advance(deltaTime);
                 DeliverMessages();
                 RunStarts();
+                foreach (Action hook in FrameHooks.ToArray())
+                {
+                    Guard(hook);
+                }
                 foreach (Behaviour b in behaviours.ToArray())
                 {
                     if (b.started && !b.destroyed && b.enabled && b.go.activeInHierarchy)
                     {
                         Callbacks.Call(b, "Update");
                     }
-                }
-                foreach (Action hook in FrameHooks.ToArray())
-                {
-                    Guard(hook);
                 }
                 RunCoroutines(false);
                 endOfFramePhase = true;
