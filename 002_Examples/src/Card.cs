@@ -29,7 +29,7 @@ public class Card : MonoBehaviour, IDragHandler, IPointerDownHandler, IPointerUp
     
     /// <summary>
     /// Copied from LineController.LineBackNum each time a card is placed. LineBackBoomNum is set
-    /// only when the placed card is a bomb.
+    /// when the placed card is a bomb, and by the column where a bomb merges.
     /// </summary>
     public static int LineBackNum = 0;
 

@@ -164,6 +164,7 @@ public class LineController : MonoBehaviour
             if (card.Info.Type == CardType.Boom || listCard[listCard.Count - 1].Info.Type == CardType.Boom)
             {
                 isBoom = true;
+                Card.LineBackBoomNum = LinControllerNum;
             }
         }
         // The merged value is twice the dropped card's value, so two 64s give 128.

@@ -540,6 +540,7 @@ public class UIGameRun : BaseUIPage
 		Text_Animation_StarAddition.SetActive(true);
 		Text_Animation_StarAddition.GetComponent<UnityEngine.Animation>().Play();
 		CardManager.StarNum++;
+		Singleton<GamePlayerPrefsManager>.Instance.SaveData("PlayerStarNum", CardManager.StarNum);
 	}
 
 	public void DoubleStar()
@@ -694,7 +695,7 @@ public class UIGameRun : BaseUIPage
 	public void SetRawimage(UnityEngine.Texture2D _t)
 	{
 		sharePhoto = _t;
-		photoRaw.texture = _t;
+		shootRawimage.texture = _t;
 	}
 
 	private void OpenPause()
