@@ -6,15 +6,7 @@ namespace Android
 {
     public class UnityPlayerActivity
     {
-        private static bool payNext;
-
         public static UnityPlayerActivity Current { get; } = new UnityPlayerActivity();
-
-        // Test-only switch: the next onBuyGoods is paid. Nothing in the game or host calls it.
-        public static void PayNextPurchase()
-        {
-            payNext = true;
-        }
 
         private static void Log(string text)
         {
@@ -38,14 +30,7 @@ namespace Android
 
         public void onBuyGoods(string id, double price, int product)
         {
-            if (!payNext)
-            {
-                Log("onBuyGoods " + id + " " + price.ToString(CultureInfo.InvariantCulture) + " " + product + " unpaid");
-                return;
-            }
-            payNext = false;
-            Log("onBuyGoods " + id + " " + price.ToString(CultureInfo.InvariantCulture) + " " + product + " paid");
-            Reply("BuyGoods " + id);
+            Log("onBuyGoods " + id + " " + price.ToString(CultureInfo.InvariantCulture) + " " + product + " unpaid");
         }
 
         public void onPurchase(string id, double price)

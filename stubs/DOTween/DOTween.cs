@@ -123,11 +123,6 @@ namespace DG.Tweening
         {
             return DOTweenComponent.Driver().Add(new Sequence());
         }
-
-        public static int KillAll()
-        {
-            return DOTweenComponent.KillAll();
-        }
     }
 
     // The hidden driver: steps every live tween each frame, in creation order.
@@ -145,17 +140,6 @@ namespace DG.Tweening
                 instance = go.AddComponent<DOTweenComponent>();
             }
             return instance;
-        }
-
-        internal static int KillAll()
-        {
-            if (instance == null)
-            {
-                return 0;
-            }
-            int count = instance.tweens.Count;
-            instance.tweens.Clear();
-            return count;
         }
 
         internal T Add<T>(T t) where T : Tween

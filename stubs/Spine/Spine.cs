@@ -7,13 +7,10 @@ namespace Spine
 {
     public class Animation
     {
-        public Animation(string name, float duration)
+        public Animation(float duration)
         {
-            Name = name;
             Duration = duration;
         }
-
-        public string Name { get; }
 
         public float Duration { get; }
     }
@@ -139,7 +136,7 @@ namespace Spine.Unity
             {
                 if (animation == null)
                 {
-                    animation = new Animation(animationName, duration);
+                    animation = new Animation(duration);
                 }
                 return animation;
             }

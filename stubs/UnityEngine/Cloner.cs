@@ -64,7 +64,6 @@ namespace UnityEngine
         {
             var go = new GameObject(source.name, false, source.transform is RectTransform);
             go.layer = source.layer;
-            go.tag = source.tag;
             go.SetActiveSilently(source.activeSelf);
             source.transform.CopyLocal(go.transform);
             if (source.transform is RectTransform from && go.transform is RectTransform to)

@@ -20,16 +20,11 @@ namespace UnityEngine
         }
 
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 
     public static class RectTransformUtility
     {
         public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => worldPoint;
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null) =>
-            rect.GetWorldRect().Contains(screenPoint);
     }
 
     public static class LayerMask
@@ -41,7 +36,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
+        public bool enabled { get; } = true;
     }
 
     public class Collision
@@ -57,9 +52,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public string currentState { get; private set; }
-
-        public void Play(string stateName) => currentState = stateName;
     }
 }
 

@@ -32,22 +32,15 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-            currentEventSystem = eventSystem;
-        }
-
-        public EventSystem currentEventSystem { get; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
         public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
     }
@@ -194,7 +187,7 @@ namespace UnityEngine
             pointer = null;
             if (es != null)
             {
-                pointer = new PointerEventData(es) { position = screen, pressPosition = screen };
+                pointer = new PointerEventData(es) { position = screen };
                 GameObject hit = TopHit(es, screen);
                 GameObject down = ExecuteEvents.GetEventHandler<IPointerDownHandler>(hit);
                 ExecuteEvents.Send<IPointerDownHandler>(down, h => h.OnPointerDown(pointer));

@@ -12,10 +12,7 @@ namespace UnityEngine
         {
         }
 
-        public float length { get; private set; }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+        public float length { get; }
     }
 
     public sealed class AudioSource : Behaviour
@@ -90,8 +87,6 @@ namespace UnityEngine
         private int plays;
         private const float Epsilon = 1e-4f;
 
-        public bool isPlaying => playing;
-
         public bool Play()
         {
             if (clip == null || !isActiveAndEnabled)
@@ -103,8 +98,6 @@ namespace UnityEngine
             plays++;
             return true;
         }
-
-        public void Stop() => playing = false;
 
         private void OnEnable()
         {

@@ -9,10 +9,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxEditor = 16
+        Android = 11
     }
 
     public static class Application
@@ -54,17 +51,12 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float time => (float)EngineLoop.time;
-        public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float timeScale { get; set; } = 1f;
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
-            unscaledTime += dt;
             deltaTime = dt * timeScale;
             EngineLoop.time += deltaTime;
         }
@@ -72,7 +64,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             frameCount = 0;
-            deltaTime = unscaledDeltaTime = unscaledTime = 0f;
+            deltaTime = 0f;
             timeScale = 1f;
             EngineLoop.time = 0;
         }
@@ -85,8 +77,6 @@ namespace UnityEngine
         private static void Write(string line) => EngineLoop.LogSink?.Invoke(line);
 
         public static void Log(object message) => Write(Text(message));
-
-        public static void LogFormat(string format, params object[] args) => Write(string.Format(format, args));
 
         public static void LogWarning(object message) => Write("Warning: " + Text(message));
 
@@ -131,12 +121,6 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") =>
             Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
 
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, options));
     }

@@ -10,10 +10,6 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             data = Encoding.UTF8.GetBytes(text);

@@ -5,8 +5,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single = 0,
-        Additive = 1
+        Single = 0
     }
 
     public struct Scene
@@ -17,8 +16,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public int buildIndex { get; }
-        public string name => "Scene" + buildIndex;
-        public bool isLoaded => true;
     }
 
     public static class SceneManager
@@ -27,8 +24,6 @@ namespace UnityEngine.SceneManagement
         internal static int pending = -1;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene() => new Scene(active);
 
         // The load happens at the end of the frame: every root object not kept by DontDestroyOnLoad goes, then sceneLoaded.
         public static void LoadScene(int sceneBuildIndex)

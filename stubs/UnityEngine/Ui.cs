@@ -28,8 +28,7 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceCamera
     }
 
     public sealed class Canvas : Behaviour
@@ -108,7 +107,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick
         {
             get { return clicked; }
-            set { clicked = value; }
         }
 
         public void OnPointerClick(PointerEventData eventData)
@@ -125,15 +123,13 @@ namespace UnityEngine.UI
         public enum ScaleMode
         {
             ConstantPixelSize,
-            ScaleWithScreenSize,
-            ConstantPhysicalSize
+            ScaleWithScreenSize
         }
 
         public enum ScreenMatchMode
         {
             MatchWidthOrHeight,
-            Expand,
-            Shrink
+            Expand
         }
 
         public ScaleMode uiScaleMode = ScaleMode.ConstantPixelSize;
