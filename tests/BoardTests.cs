@@ -19,9 +19,7 @@ public class BoardTests
     static World Play()
     {
         var world = new World();
-        world.Do("click Button_Start");
-        world.Do("click Button_Close");
-        world.Host.Wait(0.6f);
+        PagesTests.Play(world);
         return world;
     }
 
