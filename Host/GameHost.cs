@@ -138,6 +138,10 @@ public class GameHost
                 return string.Empty;
             }
             case "send":
+                if (arg.Split(' ')[0] == "BuyGoods")
+                {
+                    return "not delivered: BuyGoods (billing answers unpaid)";
+                }
                 EngineLoop.UnitySendMessage("GameSdkManager", "SDKCallBack", arg);
                 Wait(FrameTime);
                 return string.Empty;

@@ -163,7 +163,8 @@ public class PagesTests
         Assert.IsType<UIGameStart>(ui.GetTopPage());
         Assert.True(Shown("Panel_GameStart"));
         world.Do("click Button_Sitting");
-        world.Do("send BuyGoods sb_removeads");
+        EngineLoop.UnitySendMessage("GameSdkManager", "SDKCallBack", "BuyGoods sb_removeads");
+        world.Host.Wait(GameHost.FrameTime);
         world.Do("click Button_Black");
         Assert.IsType<UIGameStart>(ui.GetTopPage());
         Assert.False(Shown("UIGameSetting"));

@@ -166,9 +166,13 @@ public class SdkTests
         world.Do("send Interstitial OpenClearing");
         Assert.True(Shown("Panel_Result"));
         world.Do("click Panel_Result/Button_ExemptAdvertising");
-        world.Do("send BuyGoods sb_other");
+        EngineLoop.UnitySendMessage("GameSdkManager", "SDKCallBack", "BuyGoods sb_other");
+        world.Host.Wait(GameHost.FrameTime);
         Assert.Equal(0, Prefs.GetIntData("NotAds"));
         world.Do("send BuyGoods sb_removeads");
+        Assert.Equal(0, Prefs.GetIntData("NotAds"));
+        EngineLoop.UnitySendMessage("GameSdkManager", "SDKCallBack", "BuyGoods sb_removeads");
+        world.Host.Wait(GameHost.FrameTime);
         Assert.Equal(1, Prefs.GetIntData("NotAds"));
         Assert.False(Shown("Panel_RequestNoAds"));
         Assert.Contains("[Android] closeAdBanner", world.Log);
