@@ -121,6 +121,11 @@ public class BoardTests
         Assert.False(Shown("Panel_Good/Image_Good"));
         Assert.False(Shown("LeveUp"));
         Assert.Equal(new[] { 32 }, Saved(1));
+        Drop(world, 8, 1, 32, 8);
+        int calls = 0;
+        Line(1).UI.SetCardPosWithTween1(Line(1).listCard[1].gameObject, Line(1).listCard[1].gameObject, () => calls++);
+        world.Host.Wait(0.2f);
+        Assert.Equal(1, calls);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -153,7 +158,9 @@ public class BoardTests
     [Fact]
     public void ReplaceSwapsFrontAndWaitingCardThenRefillsByAd()
     {
-        var world = Play();
+        var world = new World();
+        UnityEngine.Random.InitState(2); // a deal whose front and waiting cards differ
+        PagesTests.Play(world);
         int front = Pref("playerInfoTheFirst"), waiting = Pref("PlayerInfoBottom");
         world.Do("click UI_Down/ReplacementBtn");
         world.Do("click Button_Close");
@@ -169,6 +176,12 @@ public class BoardTests
         Assert.Contains("[Android] showRewardedVideo ReplaceNumAdd MIXED_AD_1", world.Log);
         Assert.Equal("1/1", Text("UI_Down/ReplacementBtn/Button_Image/ReplacementNum"));
         Assert.Equal(waiting, cards.Single(c => c.enabled).Info.Value);
+        UnityEngine.Random.InitState(1);
+        world.Do("click UI_Down/DrawCardBtn");
+        world.Do("click Button_Close");
+        world.Host.Wait(0.6f);
+        Assert.Equal(CardType.Replace, Front().Info.Type);
+        Assert.Equal(waiting, Front().Info.Value); // the swap icon keeps the swapped-in card's value
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -287,6 +300,16 @@ public class BoardTests
         Assert.True(Front().enabled);
         Assert.Equal(GameHost.Find(FrontSlot).position, Front().transform.position);
         Drop(world, 16, 1, 32);
+        UnityEngine.Random.InitState(0);
+        world.Do("click UI_Down/DrawCardBtn");
+        world.Do("click Button_Close");
+        world.Host.Wait(0.6f);
+        Drop(world, 8, 2, 8); // the drawn bomb
+        Drop(world, 16, 2, 8, 16);
+        Line(2).Repeal();
+        world.Host.Wait(0.1f);
+        Assert.Equal(new[] { 8 }, Values(2));
+        Assert.Equal(CardType.Boom, Line(2).listCard[0].Info.Type);
         Assert.Empty(EngineLoop.Exceptions);
     }
 

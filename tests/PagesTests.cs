@@ -36,12 +36,14 @@ public class PagesTests
         Assert.DoesNotContain(world.Log, line => line.StartsWith("Application.OpenURL"));
         world.Do("click Button_Sitting");
         Assert.True(Shown("UIGameSetting"));
+        Assert.False(Shown("Panel_GameStart"));
         world.Do("click Button_Black");
         world.Do("click Button_ExemptAdvertising");
         Assert.True(Shown("Panel_RequestNoAds"));
         world.Do("click Static_Image_Bg/Button_Close");
         world.Do("click Button_Start");
         Assert.True(Shown("Panel_GameRun"));
+        Assert.False(Shown("Panel_GameStart"));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -228,9 +228,11 @@ public class SdkTests
         Assert.Null(Prefs.GetData("PlayerInfoValue1"));
         Assert.Null(Prefs.GetData("PlayerInfoValue4"));
         Assert.Equal(1, Prefs.GetIntData("PlayerStarNum"));
+        Prefs.PlayerInfoValueData(new System.Collections.Generic.List<int>(), "PlayerInfoValue2");
         var again = new World(launch: false, dataPath: world.DataPath);
         again.Launch();
         Assert.Null(Prefs.GetData("PlayerInfoValue3"));
+        Assert.Equal(0, Prefs.GetData("PlayerInfoValue2").Count);
         Assert.Equal(1, Prefs.GetIntData("SoundOpen"));
     }
 }

@@ -675,11 +675,12 @@ public class CardManager : MonoBehaviour
         theSecondCard.transform.DOMove(theFirstCardPlace.position, 0.5f);
         theSecondCard.BigAnimation();
         theSecondCard.CanDrag();
-        // Only the references swap. theFirstCardValue is set only in CreatNewCard and CreatLast.
+        // The references swap, and theFirstCardValue follows the new front card.
         Card c;
         c = theFirstCard;
         theFirstCard = theSecondCard;
         theSecondCard = c;
+        theFirstCardValue = theFirstCard.Info.Value;
         ReplaceNum--;
         Singleton<GamePlayerPrefsManager>.Instance.SaveData("PlayerReplaceNum", ReplaceNum);
     }

@@ -184,6 +184,7 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
 
 
         jsonData[PlayerInfoValue] = new JsonData();
+        jsonData[PlayerInfoValue].SetJsonType(JsonType.Array);
         for (var i = 0; i < list.Count; i++)
         {
             jsonData[PlayerInfoValue].Add(list[i]);
@@ -197,6 +198,7 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
     {
 
         jsonData[PlayerInfoValue] = new JsonData();
+        jsonData[PlayerInfoValue].SetJsonType(JsonType.Array);
         for (var i = 0; i < list.Count; i++)
         {
             jsonData[PlayerInfoValue].Add(list[i]);
@@ -214,6 +216,7 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
     {
 
         jsonData[PlayerInfoValue1] = new JsonData();
+        jsonData[PlayerInfoValue1].SetJsonType(JsonType.Array);
         for (var i = 0; i < list.Count; i++)
         {
             jsonData[PlayerInfoValue1].Add((int)list[i]);

@@ -343,7 +343,7 @@ public class LineController : MonoBehaviour
     {
         DetermineTime = 0;
         DetermineTotalPoints = 0;
-        if (DetermineCanMerge(value))
+        if (DetermineCanMerge(ref value))
         {
             DetermineTime++;
             CanDetermineScore(value);
@@ -369,13 +369,13 @@ public class LineController : MonoBehaviour
             Debug.Log(CardManager.DetermineTotalPoints);
 
         }
-        DetermineScoreList.Remove(value);
+        DetermineScoreList.RemoveAt(DetermineScoreList.Count - 1);
         DoDetermineScore(Score);
     }
 
     void DoDetermineScore(int value)
     {
-        if (DetermineCanMerge(value))
+        if (DetermineCanMerge(ref value))
         {
             DetermineTime++;
             CanDetermineScore(value);
@@ -391,7 +391,7 @@ public class LineController : MonoBehaviour
         return value *= 2;
     }
 
-    bool DetermineCanMerge(int value)
+    bool DetermineCanMerge(ref int value)
     {
         if (DetermineScoreList.Count > 0)
         {
@@ -440,12 +440,12 @@ public class LineController : MonoBehaviour
     }
     void SetTypeList()
     {
-        // Records only Normal cards, together with their index in listCard.
+        // Records only special cards, together with their index in listCard.
         cardType.Clear();
         SpecialCardIndex.Clear();
         for (int i = 0; i < listCard.Count; i++)
         {
-            if (listCard[i].Info.Type == CardType.Normal)
+            if (listCard[i].Info.Type != CardType.Normal)
             {
                 cardType.Add(listCard[i].Info.Type);
                 SpecialCardIndex.Add(i);
@@ -453,7 +453,7 @@ public class LineController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Save codes: 1 Normal, 2 Replace, 3 Boom. Other types get no entry. PlayContinue reads the
+    /// Save codes: 1 Normal, 2 Replace, 3 Boom; other types are saved as 1. PlayContinue reads the
     /// codes by the same index as the values.
     /// </summary>
     void SetTypeContinue()
@@ -474,6 +474,10 @@ public class LineController : MonoBehaviour
             else if (listCard[i].Info.Type == CardType.Boom)
             {
                 SpecialCardIndexContinue.Add(3);
+            }
+            else
+            {
+                SpecialCardIndexContinue.Add(1);
             }
         }
     }
@@ -701,11 +705,10 @@ public class LineController : MonoBehaviour
 
             }));
         }
-        isFull = listCard.Count >= 8;
-
         UI.RefreshChild();
         listCard.Clear();
         DetermineScoreList.Clear();
+        isFull = listCard.Count >= 8;
     }
 
     /// <summary>

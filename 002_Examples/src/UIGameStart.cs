@@ -107,12 +107,11 @@ public class UIGameStart : BaseUIPage
 
     public override void Hide()
     {
+        base.Hide();
         if (GameLogic.isDebug)
             return;
         // Pairs with the OnShowElect call made in Start.
         PlatformUtil.Instance().OnCloseElect();
-
-        base.Hide();
 
     }
 

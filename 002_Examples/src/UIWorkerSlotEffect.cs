@@ -98,16 +98,12 @@ public class UIWorkerSlotEffect : MonoBehaviour
     }
     public void SetCardPosWithTween1(GameObject obj, GameObject obj2, Action CallBack)
     {
-        for (int i = 0; i < listChild.Count; i++)
-        {
-
-            Sequence sequence = DOTween.Sequence();
-            sequence.Append(obj.transform.DOLocalMoveY(
-                obj.transform.localPosition.y + Twenty48Data.YOffset * 1, 1));
-            sequence.Append(obj2.transform.DOScaleY(0, 1));
-            // The callback fires after 0.1 s and does not wait for the 1 s tweens.
-            StartCoroutine(CardTweenFinished(CallBack));
-        }
+        Sequence sequence = DOTween.Sequence();
+        sequence.Append(obj.transform.DOLocalMoveY(
+            obj.transform.localPosition.y + Twenty48Data.YOffset * 1, 1));
+        sequence.Append(obj2.transform.DOScaleY(0, 1));
+        // The callback fires after 0.1 s and does not wait for the 1 s tweens.
+        StartCoroutine(CardTweenFinished(CallBack));
     }
     IEnumerator CardTweenFinished(Action callback)
     {
