@@ -66,6 +66,15 @@ public class BoardTests
         Assert.Equal(string.Empty, world.Do("drag " + FrontSlot + " " + target));
     }
 
+    // Spends a star on the first draw (closing its tutorial), the power-up picked by the seeded random.
+    static void Draw(World world, int seed)
+    {
+        UnityEngine.Random.InitState(seed);
+        world.Do("click UI_Down/DrawCardBtn");
+        world.Do("click Button_Close");
+        world.Host.Wait(0.6f);
+    }
+
     // Drops a card of this value on the column and waits until the column and the next front card have settled.
     static void Drop(World world, int value, int column, params int[] after)
     {
@@ -176,10 +185,7 @@ public class BoardTests
         Assert.Contains("[Android] showRewardedVideo ReplaceNumAdd MIXED_AD_1", world.Log);
         Assert.Equal("1/1", Text("UI_Down/ReplacementBtn/Button_Image/ReplacementNum"));
         Assert.Equal(waiting, cards.Single(c => c.enabled).Info.Value);
-        UnityEngine.Random.InitState(1);
-        world.Do("click UI_Down/DrawCardBtn");
-        world.Do("click Button_Close");
-        world.Host.Wait(0.6f);
+        Draw(world, 1);
         Assert.Equal(CardType.Replace, Front().Info.Type);
         Assert.Equal(waiting, Front().Info.Value); // the swap icon keeps the swapped-in card's value
         Assert.Empty(EngineLoop.Exceptions);
@@ -189,10 +195,7 @@ public class BoardTests
     public void DrawSpendsAStarForASpecialCard()
     {
         var world = Play();
-        UnityEngine.Random.InitState(5);
-        world.Do("click UI_Down/DrawCardBtn");
-        world.Do("click Button_Close");
-        world.Host.Wait(0.6f);
+        Draw(world, 5);
         Assert.Equal(CardType.AllPower, Front().Info.Type);
         Assert.Equal(1, Front().Info.Value);
         Assert.Equal("AllPower", Front().GetComponent<Image>().sprite.name);
@@ -213,10 +216,7 @@ public class BoardTests
         Drop(world, 8, 2, 8);
         Drop(world, 16, 2, 8, 16);
         Drop(world, 4, 3, 4);
-        UnityEngine.Random.InitState(0);
-        world.Do("click UI_Down/DrawCardBtn");
-        world.Do("click Button_Close");
-        world.Host.Wait(0.6f);
+        Draw(world, 0);
         Assert.Equal(CardType.Boom, Front().Info.Type);
         Drag(world, 16, Column + 2);
         Until(world, () => Values(2).Length == 0 && World.Find<Transform>(Column + "2/CardFinalParent").childCount == 0);
@@ -300,10 +300,7 @@ public class BoardTests
         Assert.True(Front().enabled);
         Assert.Equal(GameHost.Find(FrontSlot).position, Front().transform.position);
         Drop(world, 16, 1, 32);
-        UnityEngine.Random.InitState(0);
-        world.Do("click UI_Down/DrawCardBtn");
-        world.Do("click Button_Close");
-        world.Host.Wait(0.6f);
+        Draw(world, 0);
         Drop(world, 8, 2, 8); // the drawn bomb
         Drop(world, 16, 2, 8, 16);
         Line(2).Repeal();
