@@ -212,14 +212,14 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
     /// <summary>
     /// Enums are stored as their int values.
     /// </summary>
-    public void PlayerInfoValueData1(List<CardType> list, string PlayerInfoValue1)
+    public void PlayerInfoValueData1(List<CardType> list, string PlayerInfoValue)
     {
 
-        jsonData[PlayerInfoValue1] = new JsonData();
-        jsonData[PlayerInfoValue1].SetJsonType(JsonType.Array);
+        jsonData[PlayerInfoValue] = new JsonData();
+        jsonData[PlayerInfoValue].SetJsonType(JsonType.Array);
         for (var i = 0; i < list.Count; i++)
         {
-            jsonData[PlayerInfoValue1].Add((int)list[i]);
+            jsonData[PlayerInfoValue].Add((int)list[i]);
         }
 
         this.SaveData();

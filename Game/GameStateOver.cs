@@ -17,20 +17,21 @@ public class GameStateOver : BaseGameState{
     {
         
         bool isFirst = false;
-        int num = 0;
-        // Checks thresholds 0, 50, 100 … 50000. num ends as the highest step the final score newly
-        // reached. Example: MaxScore 120, FinalScore 260 → 150, 200 and 250 qualify, so num = 5.
+        int scoreStep = 0;
+        // Checks thresholds 0, 50, 100 … 50000. scoreStep ends as the highest step the final score
+        // newly reached. Example: MaxScore 120, FinalScore 260 → 150, 200 and 250 qualify, so
+        // scoreStep = 5.
         for (int i = 0; i <= 1000; i++)
         {
             if (IsFirstScore(i * 50))
             {
                 isFirst = true;
-                num = i;
+                scoreStep = i;
             }
         }
         if (!GameLogic.isDebug && isFirst)
         {
-            PlatformUtil.Instance().OnTDLevel(num);
+            PlatformUtil.Instance().OnTDLevel(scoreStep);
         }
         // Read before the update below so the delayed callback can still compare against the
         // previous best.
@@ -50,13 +51,13 @@ public class GameStateOver : BaseGameState{
         {
             Debug.Log(lastMaxScore);
             isFirst = false;
-            int num5 = 0;
+            int passedScore = 0;
             for (int k = 0; k < operationScores.Length;k++ )
             {
-                if (lastMaxScore <= (float)operationScores[k] && CardManager.FinalScore > operationScores[k])
+                if (lastMaxScore <= operationScores[k] && CardManager.FinalScore > operationScores[k])
                 {
                     isFirst = true;
-                    num5 = operationScores[k];
+                    passedScore = operationScores[k];
                     Debug.Log(isFirst);
                 }
             }

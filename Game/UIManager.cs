@@ -70,14 +70,14 @@ public class UIManager:MonoBehaviour
         instance.normalRoot = normalCanvas.transform;
         instance.normalRoot.transform.localScale = Vector3.one;
 
-        var popupCanvas = CreateSubCanvasForRoot(go.transform, 250);
-        popupCanvas.name = "FixedRoot";
-        instance.fixedRoot = popupCanvas.transform;
+        var fixedCanvas = CreateSubCanvasForRoot(go.transform, 250);
+        fixedCanvas.name = "FixedRoot";
+        instance.fixedRoot = fixedCanvas.transform;
         instance.fixedRoot.transform.localScale = Vector3.one;
 
-        var normalCanvas2 = CreateSubCanvasForRoot(go.transform, 500);
-        normalCanvas2.name = "PopupRoot";
-        instance.popupRoot = normalCanvas2.transform;
+        var popupCanvas = CreateSubCanvasForRoot(go.transform, 500);
+        popupCanvas.name = "PopupRoot";
+        instance.popupRoot = popupCanvas.transform;
         instance.popupRoot.transform.localScale = Vector3.one;
 
         //EventSystem
