@@ -12,9 +12,8 @@ public class AudioDataLoad
     public static Dictionary<int, AudioData> LoadAll()
     {
         Dictionary<int, AudioData> configAll = new Dictionary<int, AudioData>();
-        string configText = string.Empty;
         TextAsset text = Resources.Load("Data/AudioData") as TextAsset;
-        configText = text.text;
+        string configText = text.text;
         Debug.Log(text);
 		
         // Every row must carry all five fields; ID and Index must parse as ints.

@@ -248,14 +248,10 @@ public class CardManager : MonoBehaviour
         }
         else
         {
-            JsonData jd1 = new JsonData();
-            JsonData jd2 = new JsonData();
-            JsonData jd3 = new JsonData();
-            JsonData jd4 = new JsonData();
-            jd1 = GameDataManager.jd1;
-            jd2 = GameDataManager.jd2;
-            jd3 = GameDataManager.jd3;
-            jd4 = GameDataManager.jd4;
+            JsonData jd1 = GameDataManager.jd1;
+            JsonData jd2 = GameDataManager.jd2;
+            JsonData jd3 = GameDataManager.jd3;
+            JsonData jd4 = GameDataManager.jd4;
             // A missing array leaves the column empty instead of restoring values.
             if (jd1 != null)
             {
@@ -290,14 +286,10 @@ public class CardManager : MonoBehaviour
                 ListBack[3].InfoValueContinue = new List<int>();
             }
             //新增的type
-            JsonData jd11 = new JsonData();
-            JsonData jd21 = new JsonData();
-            JsonData jd31 = new JsonData();
-            JsonData jd41 = new JsonData();
-            jd11 = GameDataManager.jd11;
-            jd21 = GameDataManager.jd21;
-            jd31 = GameDataManager.jd31;
-            jd41 = GameDataManager.jd41;
+            JsonData jd11 = GameDataManager.jd11;
+            JsonData jd21 = GameDataManager.jd21;
+            JsonData jd31 = GameDataManager.jd31;
+            JsonData jd41 = GameDataManager.jd41;
             if (jd11 != null)
             {
                 GetJson1(jd11, ListBack[0]);
@@ -676,8 +668,7 @@ public class CardManager : MonoBehaviour
         theSecondCard.BigAnimation();
         theSecondCard.CanDrag();
         // The references swap, and theFirstCardValue follows the new front card.
-        Card c;
-        c = theFirstCard;
+        Card c = theFirstCard;
         theFirstCard = theSecondCard;
         theSecondCard = c;
         theFirstCardValue = theFirstCard.Info.Value;

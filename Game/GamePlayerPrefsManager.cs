@@ -155,11 +155,7 @@ public class GamePlayerPrefsManager : Singleton<GamePlayerPrefsManager>
 
     private void SaveData()
     {
-        string value = string.Empty;
-
-        value = jsonData.ToJson();
-
-        PlayerPrefs.SetString(SaveDataKey, value.ToString());
+        PlayerPrefs.SetString(SaveDataKey, jsonData.ToJson());
     }
 
     /// <summary>

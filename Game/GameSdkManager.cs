@@ -119,8 +119,7 @@ public class GameSdkManager : Singleton<GameSdkManager>
         else if(value == "OpenNum")
         {
             // Throws if the second word is not an int.
-            int num = int.Parse(getStrs[1]);
-            GameLogic.Open = num;
+            GameLogic.Open = int.Parse(getStrs[1]);
         }
         
         

@@ -123,18 +123,15 @@ public class LineController : MonoBehaviour
             {
                 if (card.Info.Value == 1)
                 {
-                    var data = listCard[listCard.Count - 1];
-                    card.Info.Value = data.Info.Value;
+                    card.Info.Value = listCard[listCard.Count - 1].Info.Value;
                 }
                 else
                 {
-                    var data = card;
-                    listCard[listCard.Count - 1].Info.Value = data.Info.Value;
+                    listCard[listCard.Count - 1].Info.Value = card.Info.Value;
                 }
                 return true;
             }
-            var data1 = listCard[listCard.Count - 1];
-            return data1.Info.Value == card.Info.Value;
+            return listCard[listCard.Count - 1].Info.Value == card.Info.Value;
         }
         return false;
     }
@@ -399,18 +396,15 @@ public class LineController : MonoBehaviour
             {
                 if (value == 1)
                 {
-                    var data = DetermineScoreList[DetermineScoreList.Count - 1];
-                    value = data;
+                    value = DetermineScoreList[DetermineScoreList.Count - 1];
                 }
                 else
                 {
-                    var data = value;
                     DetermineScoreList[DetermineScoreList.Count - 1] = value;
                 }
                 return true;
             }
-            var data1 = DetermineScoreList[DetermineScoreList.Count - 1];
-            return data1 == value;
+            return DetermineScoreList[DetermineScoreList.Count - 1] == value;
         }
         return false;
     }
@@ -734,14 +728,12 @@ public class LineController : MonoBehaviour
             Singleton<GamePlayerPrefsManager>.Instance.SaveData("PlayerScore", CardManager.FinalScore);
             yield return null;
         }
-        yield break;
     }
 
     public void CalculateScore(Card card)
     {
-        int Score = 0;
         // A 64 merged at the third chain step scores 192.
-        Score = card.Info.Value * time;
+        int Score = card.Info.Value * time;
 
         int Score1 = CardManager.FinalScore + Score;
 

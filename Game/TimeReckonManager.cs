@@ -42,12 +42,11 @@ public class TimeReckonManager :Singleton<TimeReckonManager>
             num++;
         }
 
-        string finalReckonName1 = finalReckonName;
-        GameObject obj = new GameObject(finalReckonName1);
+        GameObject obj = new GameObject(finalReckonName);
         TimeReckon NewReckon = obj.AddComponent<TimeReckon>();
         NewReckon.target = _target;
-        NewReckon.ReckonName = finalReckonName1;
-        reckonDic.Add(finalReckonName1, NewReckon);
+        NewReckon.ReckonName = finalReckonName;
+        reckonDic.Add(finalReckonName, NewReckon);
         return NewReckon;
     }
 

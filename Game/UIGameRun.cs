@@ -743,6 +743,6 @@ public class UIGameRun : BaseUIPage
 		}
 		// Fill ratio is rounded to 2 decimals, e.g. 37/120 gives 0.31. Decimal division throws if
 		// LevelUpNum is 0.
-		UpgradeImage.fillAmount = float.Parse(((decimal)CardManager.TotalPoints / (decimal)playerDefByLevel.LevelUpNum).ToString("f2"));
+		UpgradeImage.fillAmount = float.Parse(((decimal)CardManager.TotalPoints / playerDefByLevel.LevelUpNum).ToString("f2"));
 	}
 }

@@ -39,8 +39,7 @@ public class UIWorkerSlotEffect : MonoBehaviour
     float CalculateSize(int index)
     {
         float offsetY = Mathf.Sqrt(listChild.Count - index) - 1;
-        float data = tran_FirstPos.localScale.x - offsetY / 5;
-        return data;
+        return tran_FirstPos.localScale.x - offsetY / 5;
     }
 
    
