@@ -29,24 +29,24 @@ public class GameUtil{
     /// </summary>
     public static string ShowScore(float score)
     {
-        int num = 1000;
-        if(score < num)
+        int unit = 1000;
+        if(score < unit)
         {
             return score.ToString();
         }
-        if(score < Math.Pow(num,2.0))
+        if(score < Math.Pow(unit,2.0))
         {
-            return (score/num).ToString("f2")+"K";
+            return (score/unit).ToString("f2")+"K";
         }
-        if(score < Math.Pow(num,3.0))
+        if(score < Math.Pow(unit,3.0))
         {
-            return (score/Math.Pow(num,2.0)).ToString("f2") + "M";
+            return (score/Math.Pow(unit,2.0)).ToString("f2") + "M";
         }
-        if(score < Math.Pow(num,4.0))
+        if(score < Math.Pow(unit,4.0))
         {
-            return (score/Math.Pow(num,3.0)).ToString("f2") + "G";
+            return (score/Math.Pow(unit,3.0)).ToString("f2") + "G";
         }
-        return (score/Math.Pow(num,4.0)).ToString("f2") +"T";
+        return (score/Math.Pow(unit,4.0)).ToString("f2") +"T";
     }
 
     /// <summary>

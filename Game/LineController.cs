@@ -735,7 +735,7 @@ public class LineController : MonoBehaviour
         // A 64 merged at the third chain step scores 192.
         int Score = card.Info.Value * time;
 
-        int Score1 = CardManager.FinalScore + Score;
+        int NewFinalScore = CardManager.FinalScore + Score;
 
         int TotalScore = CardManager.TotalPoints + Score;
         var data = PlayerDefs.Instance.GetPlayerDefByLevel(GameDataManager.LevelNum);
@@ -747,12 +747,12 @@ public class LineController : MonoBehaviour
         // Past LevelUpNum the total animates only up to LevelUpNum, and TotalPoints is not saved.
         if (TotalScore >= data.LevelUpNum)
         {
-            StartCoroutine(ScoreAnimation(0.3f, Score1, data.LevelUpNum));
+            StartCoroutine(ScoreAnimation(0.3f, NewFinalScore, data.LevelUpNum));
 
         }
         else
         {
-            StartCoroutine(ScoreAnimation(0.3f, Score1, TotalScore));
+            StartCoroutine(ScoreAnimation(0.3f, NewFinalScore, TotalScore));
 
             Singleton<GamePlayerPrefsManager>.Instance.SaveData("TotalPoints", TotalScore);
         }

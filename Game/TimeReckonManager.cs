@@ -35,11 +35,11 @@ public class TimeReckonManager :Singleton<TimeReckonManager>
     public TimeReckon CreateTimeReckon(GameObject _target)
     {
         string finalReckonName = "Timer For " + _target.name;
-        int num = 0;
+        int suffix = 0;
         while(reckonDic.ContainsKey(finalReckonName))
         {
-            finalReckonName = string.Format("Timer For {0}{1}", _target.name, num);
-            num++;
+            finalReckonName = string.Format("Timer For {0}{1}", _target.name, suffix);
+            suffix++;
         }
 
         GameObject obj = new GameObject(finalReckonName);
